@@ -15,7 +15,9 @@ namespace KactusDiscovery
         {
             NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
             EndpointAddress address = new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/" + typeof(T).Name);
-            Channel = new ChannelFactory<T>(binding, address).CreateChannel();
+            ChannelFactory<T> factory = new ChannelFactory<T>(binding, address);
+            KnownTypesBehavior.Apply(factory.Endpoint.Contract);
+            Channel = factory.CreateChannel();
         }
     }
 }

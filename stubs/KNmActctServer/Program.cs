@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
 using System.Threading;
+using KactusDiscovery;
 using KNmActctBD.ServiceReference;
 
 namespace KNmActctServer
@@ -14,7 +15,7 @@ namespace KNmActctServer
     public class KNmActctService : IKNmActctWCF
     {
         private String user;
-        private List<Object> providerNames = new List<Object>();
+        private List<String> providerNames = new List<String>();
 
         static void Main(String[] args)
         {
@@ -29,7 +30,7 @@ namespace KNmActctServer
         {
             ServiceHost host = new ServiceHost(typeof(KNmActctService));
             String address = "net.tcp://localhost:" + port + "/IKNmActctWCF";
-            host.AddServiceEndpoint(typeof(IKNmActctWCF), new NetTcpBinding(SecurityMode.None), address);
+            KnownTypesBehavior.Apply(host.AddServiceEndpoint(typeof(IKNmActctWCF), new NetTcpBinding(SecurityMode.None), address).Contract);
             host.Open();
             Console.WriteLine("Listening on " + address);
             return host;
@@ -169,10 +170,13 @@ namespace KNmActctServer
             Provider("AS_Execute", ProviderName, CommandText, Params, OwnerData);
         }
 
+        /// <summary>
+        /// The contract declares no known types here, so the names go back as one text, comma-separated.
+        /// </summary>
         public Object AS_GetProviderNames()
         {
             Received("AS_GetProviderNames");
-            return providerNames.ToArray();
+            return String.Join(",", providerNames);
         }
     }
 }
