@@ -74,35 +74,36 @@ namespace KNmActctServer
             return 0;
         }
 
+        /// <summary>
+        /// Answers with the array that came in and its number of items.
+        /// </summary>
+        private int Echo(String operation, Object[] pDataIN, out Object[] pDataOUT, out String pStError)
+        {
+            Received(operation, pDataIN);
+            pDataOUT = pDataIN;
+            pStError = "";
+            return pDataIN.Length;
+        }
+
         public int Generic(Object[] pDataIN, out Object[] pDataOUT)
         {
-            Received("Generic", pDataIN);
-            pDataOUT = pDataIN;
-            return pDataIN.Length;
+            String pStError;
+            return Echo("Generic", pDataIN, out pDataOUT, out pStError);
         }
 
         public int EjecutarSQL(Object[] pDataIN, out Object[] pDataOUT, out String pStError)
         {
-            Received("EjecutarSQL", pDataIN);
-            pDataOUT = pDataIN;
-            pStError = "";
-            return pDataIN.Length;
+            return Echo("EjecutarSQL", pDataIN, out pDataOUT, out pStError);
         }
 
         public int Procesar(Object[] pDataIn, out Object[] pDataOut, out String pStError)
         {
-            Received("Procesar", pDataIn);
-            pDataOut = pDataIn;
-            pStError = "";
-            return pDataIn.Length;
+            return Echo("Procesar", pDataIn, out pDataOut, out pStError);
         }
 
         public int Progreso(Object[] pDataIn, out Object[] pDataOut, out String pStError)
         {
-            Received("Progreso", pDataIn);
-            pDataOut = pDataIn;
-            pStError = "";
-            return pDataIn.Length;
+            return Echo("Progreso", pDataIn, out pDataOut, out pStError);
         }
 
         public int GenerarRMT(Object[] pDataIN)
