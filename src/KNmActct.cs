@@ -302,14 +302,15 @@ namespace KNmActctBD
         }
 
         /// <summary>
-        /// The two values are stored for reconnects. The new channel replaces com without closing
-        /// the old one.
+        /// The two values are stored for reconnects. The old channel is aborted, since after a lost
+        /// connection it may not close, and the new one replaces it in com.
         /// </summary>
         public void Set_Appserver(String valueA, String valueB)
         {
             g_valueA = valueA;
             g_valueB = valueB;
 
+            if (com != null) { ((IClientChannel)com).Abort(); }
             com = new ServiceWrapper<IKNmActctWCF>(valueA, valueB).Channel;
         }
 
