@@ -288,14 +288,14 @@ namespace KNmActctBD
 
         /// <summary>
         /// Rebuilds the channel with the last endpoint values and logs in again with the last login
-        /// input. A login result of 1 counts as failure and throws the server's error text. Because
-        /// ProgramLogin returns 0 on connection errors, such errors do not throw here.
+        /// input. A login result of 1 counts as failure and throws the server's error text. So does a
+        /// connection error, which ProgramLogin returns as 0 with p_data_out = 0.
         /// </summary>
         private void InicializaServer()
         {
             Set_Appserver(g_valueA, g_valueB);
 
-            if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
+            if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1 || g_data_out is Int32)
             {
                 throw new COMException(g_Txterror);
             }
