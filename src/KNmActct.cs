@@ -289,7 +289,7 @@ namespace KNmActctBD
         /// <summary>
         /// Rebuilds the channel with the last endpoint values and logs in again with the last login
         /// input. A login result of 1 counts as failure and throws the server's error text. So does a
-        /// connection error, which ProgramLogin returns as 0 with p_data_out = 0.
+        /// lost connection or a timeout, which ProgramLogin returns as 0 with p_data_out = 0.
         /// </summary>
         private void InicializaServer()
         {
