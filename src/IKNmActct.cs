@@ -11,7 +11,7 @@ namespace KNmActctBD
     [Guid("0E274E5E-5840-4853-9C10-BEB57CE92A0D")]
     public interface IKNmActct
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
         /// <summary>
         /// The result 1 is treated as a failed login by the reconnect logic.
         /// </summary>

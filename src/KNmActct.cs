@@ -29,8 +29,8 @@ namespace KNmActctBD
         private Object g_data_in;
         private Object g_data_out;
         private String g_Txterror;
-        private String g_valueA;
-        private String g_valueB;
+        private String g_host;
+        private String g_port;
         /// <summary>
         /// Text shown to the user when a call gives up after an inactivity timeout or a lost
         /// connection.
@@ -293,7 +293,7 @@ namespace KNmActctBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
 
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1 || g_data_out is Int32)
             {
@@ -305,13 +305,13 @@ namespace KNmActctBD
         /// The two values are stored for reconnects. The old channel is aborted, since after a lost
         /// connection it may not close, and the new one replaces it in com.
         /// </summary>
-        public void Set_Appserver(String valueA, String valueB)
+        public void Set_Appserver(String host, String port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = host;
+            g_port = port;
 
             if (com != null) { ((IClientChannel)com).Abort(); }
-            com = new ServiceWrapper<IKNmActctWCF>(valueA, valueB).Channel;
+            com = new ServiceWrapper<IKNmActctWCF>(host, port).Channel;
         }
 
         #region KNmActctClient
