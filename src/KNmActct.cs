@@ -534,14 +534,6 @@ namespace KNmActctBD
             Object[] pDataOut;
             int salida;
 
-            Object[] pDATAIN2;
-            Object[] pDataOut2;
-            int salida2;
-
-            Object[] pDATAIN3;
-            Object[] pDataOut3;
-            int salida3;
-
             try
             {
                 pDATAIN = (Object[])pDataIN;
@@ -556,18 +548,18 @@ namespace KNmActctBD
             catch (System.ServiceModel.CommunicationException commException)
             {
                 InicializaServer();
-                pDATAIN2 = (Object[])pDataIN;
-                salida2 = com.EjecutarSQL(pDATAIN2, out pDataOut2, out pStError);
-                pDataOUT = pDataOut2;
-                return salida2;
+                pDATAIN = (Object[])pDataIN;
+                salida = com.EjecutarSQL(pDATAIN, out pDataOut, out pStError);
+                pDataOUT = pDataOut;
+                return salida;
             }
             catch (System.TimeoutException timeoutException)
             {
                 InicializaServer();
-                pDATAIN3 = (Object[])pDataIN;
-                salida3 = com.EjecutarSQL(pDATAIN3, out pDataOut3, out pStError);
-                pDataOUT = pDataOut3;
-                return salida3;
+                pDATAIN = (Object[])pDataIN;
+                salida = com.EjecutarSQL(pDATAIN, out pDataOut, out pStError);
+                pDataOUT = pDataOut;
+                return salida;
             }
             catch (Exception ex)
             {
@@ -622,14 +614,6 @@ namespace KNmActctBD
             Object[] pDATAIN;
             Object[] pDataout;
             Int32 salida;
-
-            Object[] pDATAIN2;
-            Object[] pDataout2;
-            Int32 salida2;
-
-            Object[] pDATAIN3;
-            Object[] pDataout3;
-            Int32 salida3;
             try
             {
                 pDATAIN = (Object[])pDataIn;
@@ -644,18 +628,18 @@ namespace KNmActctBD
             catch (System.ServiceModel.CommunicationException commException)
             {
                 InicializaServer();
-                pDATAIN2 = (Object[])pDataIn;
-                salida2 = com.Progreso(pDATAIN2, out pDataout2, out pStError);
-                pDataOut = pDataout2;
-                return salida2;
+                pDATAIN = (Object[])pDataIn;
+                salida = com.Progreso(pDATAIN, out pDataout, out pStError);
+                pDataOut = pDataout;
+                return salida;
             }
             catch (System.TimeoutException timeoutException)
             {
                 InicializaServer();
-                pDATAIN3 = (Object[])pDataIn;
-                salida3 = com.Progreso(pDATAIN3, out pDataout3, out pStError);
-                pDataOut = pDataout3;
-                return salida3;
+                pDATAIN = (Object[])pDataIn;
+                salida = com.Progreso(pDATAIN, out pDataout, out pStError);
+                pDataOut = pDataout;
+                return salida;
             }
             catch (Exception ex)
             {
